@@ -52,9 +52,8 @@ namespace Quasalia.Komado.KomadoCore
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(CMD);
-            // Written as Version/100 with one decimal, e.g. 102 becomes "1.0", so a minor part
-            // other than a multiple of ten does not survive the round trip through FromParameters.
-            sb.Append('/').Append(VER).Append('=').Append((Version / 100.0).ToString("0.0"));
+            // Written as major.minor, e.g. 102 becomes "1.2", as FromParameters reads it back.
+            sb.Append('/').Append(VER).Append('=').Append(Version / 100).Append('.').Append(Version % 100);
             sb.Append('/').Append(UUID).Append('=').Append(Uuid.ToString());
             sb.Append('/').Append(CODEC).Append('=').Append(Codec.ToString());
             // An empty rectangle means no region and the RECT field is left out; FromParameters
