@@ -55,10 +55,12 @@ namespace Quasalia.Komado.KomadoCore.Tests
             sent.ColorDepth = 24;
             sent.ImageSize = 5000;
             sent.ScreenSize = new Size(1024, 768);
-            MemoryStream s = Bytes(sent.WriteStream, (int)KmdImage.PACKET_SIZE);
+            MemoryStream s = new MemoryStream();
+            sent.WriteStream(s);
+            Assert.Equal(KmdImage.PACKET_SIZE, (uint)s.Length);
+            s.Position = 0;
 
             KmdImage got = Assert.IsType<KmdImage>(KmdTcpPacketMaker.FromStream(s));
-            Assert.Equal(s.Length, s.Position);
             Assert.Equal(sent.Identity, got.Identity);
             Assert.Equal(sent.DataType, got.DataType);
             Assert.Equal(KmdImage.PACKET_SIZE, got.HeaderSize);
@@ -78,7 +80,10 @@ namespace Quasalia.Komado.KomadoCore.Tests
             KmdError sent = new KmdError(Id);
             sent.Error1 = KmdErrorCode.FailedToGetImage;
             sent.Error2 = 9;
-            MemoryStream s = Bytes(sent.WriteStream, (int)KmdError.PACKET_SIZE);
+            MemoryStream s = new MemoryStream();
+            sent.WriteStream(s);
+            Assert.Equal(KmdError.PACKET_SIZE, (uint)s.Length);
+            s.Position = 0;
 
             KmdError got = Assert.IsType<KmdError>(KmdTcpPacketMaker.FromStream(s));
             Assert.Equal(sent.Identity, got.Identity);
