@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Text;
-using Quasalia.Komado.KomadoCore;
 using Xunit;
 
 namespace Quasalia.Komado.KomadoCore.Tests

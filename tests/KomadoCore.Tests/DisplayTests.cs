@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Quasalia.Komado.KomadoCore;
 using Xunit;
 
 namespace Quasalia.Komado.KomadoCore.Tests

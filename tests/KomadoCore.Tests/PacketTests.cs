@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Text;
-using Quasalia.Komado.KomadoCore;
 using Xunit;
 
 namespace Quasalia.Komado.KomadoCore.Tests
@@ -11,11 +10,11 @@ namespace Quasalia.Komado.KomadoCore.Tests
     {
         private static readonly Guid Id = new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301");
 
-        private static MemoryStream Bytes(Action<Stream> write, int keep)
+        private static byte[] Written(Action<Stream> write)
         {
-            MemoryStream all = new MemoryStream();
-            write(all);
-            return new MemoryStream(all.ToArray(), 0, keep);
+            MemoryStream s = new MemoryStream();
+            write(s);
+            return s.ToArray();
         }
 
         [Fact]
@@ -25,12 +24,10 @@ namespace Quasalia.Komado.KomadoCore.Tests
             KmdUdpIamHere.Kind[] kinds = { KmdUdpIamHere.Kind.Yell, KmdUdpIamHere.Kind.Replay };
             for (int i = 0; i < sent.Length; i++)
             {
-                MemoryStream s = new MemoryStream();
-                sent[i].WriteStream(s);
-                Assert.Equal(KmdUdpIamHere.PACKET_SIZE, (uint)s.Length);
-                s.Position = 0;
+                byte[] bytes = Written(sent[i].WriteStream);
+                Assert.Equal(KmdUdpIamHere.PACKET_SIZE, (uint)bytes.Length);
 
-                KmdUdpIamHere got = KmdUdpIamHere.FromStream(s);
+                KmdUdpIamHere got = KmdUdpIamHere.FromStream(new MemoryStream(bytes));
                 Assert.Equal(KmdUdpIamHere.PACKET_SIZE, got.HeaderSize);
                 Assert.Equal(100u, got.Version);
                 Assert.Equal(Id, got.Uuid);
@@ -55,12 +52,10 @@ namespace Quasalia.Komado.KomadoCore.Tests
             sent.ColorDepth = 24;
             sent.ImageSize = 5000;
             sent.ScreenSize = new Size(1024, 768);
-            MemoryStream s = new MemoryStream();
-            sent.WriteStream(s);
-            Assert.Equal(KmdImage.PACKET_SIZE, (uint)s.Length);
-            s.Position = 0;
+            byte[] bytes = Written(sent.WriteStream);
+            Assert.Equal(KmdImage.PACKET_SIZE, (uint)bytes.Length);
 
-            KmdImage got = Assert.IsType<KmdImage>(KmdTcpPacketMaker.FromStream(s));
+            KmdImage got = Assert.IsType<KmdImage>(KmdTcpPacketMaker.FromStream(new MemoryStream(bytes)));
             Assert.Equal(sent.Identity, got.Identity);
             Assert.Equal(sent.DataType, got.DataType);
             Assert.Equal(KmdImage.PACKET_SIZE, got.HeaderSize);
@@ -80,12 +75,10 @@ namespace Quasalia.Komado.KomadoCore.Tests
             KmdError sent = new KmdError(Id);
             sent.Error1 = KmdErrorCode.FailedToGetImage;
             sent.Error2 = 9;
-            MemoryStream s = new MemoryStream();
-            sent.WriteStream(s);
-            Assert.Equal(KmdError.PACKET_SIZE, (uint)s.Length);
-            s.Position = 0;
+            byte[] bytes = Written(sent.WriteStream);
+            Assert.Equal(KmdError.PACKET_SIZE, (uint)bytes.Length);
 
-            KmdError got = Assert.IsType<KmdError>(KmdTcpPacketMaker.FromStream(s));
+            KmdError got = Assert.IsType<KmdError>(KmdTcpPacketMaker.FromStream(new MemoryStream(bytes)));
             Assert.Equal(sent.Identity, got.Identity);
             Assert.Equal(sent.DataType, got.DataType);
             Assert.NotEqual(new KmdImage(Id).DataType, got.DataType);
@@ -100,17 +93,17 @@ namespace Quasalia.Komado.KomadoCore.Tests
         {
             KmdImage img = new KmdImage(Id);
 
-            MemoryStream s = Bytes(img.WriteStream, (int)KmdBase.PACKET_SIZE - 1);
+            MemoryStream s = new MemoryStream(Written(img.WriteStream), 0, (int)KmdBase.PACKET_SIZE - 1);
             Assert.Null(KmdTcpPacketMaker.FromStream(s));
             Assert.Equal(0, s.Position);
 
-            s = Bytes(img.WriteStream, (int)KmdBase.PACKET_SIZE + 8);
+            s = new MemoryStream(Written(img.WriteStream), 0, (int)KmdBase.PACKET_SIZE + 8);
             IKmdTcpPacket header = KmdTcpPacketMaker.FromStream(s);
             Assert.IsType<KmdBase>(header);
             Assert.Equal(KmdImage.PACKET_SIZE, header.HeaderSize);
 
             img.DataType = Encoding.ASCII.GetBytes("XXXX");
-            s = Bytes(img.WriteStream, (int)KmdImage.PACKET_SIZE);
+            s = new MemoryStream(Written(img.WriteStream));
             Assert.Throws<ArgumentException>(() => KmdTcpPacketMaker.FromStream(s));
         }
 
@@ -118,12 +111,12 @@ namespace Quasalia.Komado.KomadoCore.Tests
         public void UndefinedCodecOrErrorCodeThrowsWhenRead()
         {
             KmdImage img = new KmdImage(Id);
-            KmdImage gotImg = (KmdImage)KmdTcpPacketMaker.FromStream(Bytes(img.WriteStream, (int)KmdImage.PACKET_SIZE));
+            KmdImage gotImg = (KmdImage)KmdTcpPacketMaker.FromStream(new MemoryStream(Written(img.WriteStream)));
             Assert.Throws<InvalidOperationException>(() => gotImg.CodecID);
 
             KmdError err = new KmdError(Id);
             err.Error1 = (KmdErrorCode)7;
-            KmdError gotErr = (KmdError)KmdTcpPacketMaker.FromStream(Bytes(err.WriteStream, (int)KmdError.PACKET_SIZE));
+            KmdError gotErr = (KmdError)KmdTcpPacketMaker.FromStream(new MemoryStream(Written(err.WriteStream)));
             Assert.Throws<InvalidOperationException>(() => gotErr.Error1);
         }
 
