@@ -603,10 +603,11 @@ namespace Quasalia.Komado.KomadoCore
 
             KmdBase kmdBase = KmdBase.FromStream(stream);
 
-            // If the body is not all here the bare header is returned, but its 32 bytes have
-            // already been consumed from the stream.
+            // If the body is not all here the bare header is returned and its 32 bytes are put
+            // back, so the next call reads the whole packet from its header.
             if (kmdBase.HeaderSize > size)
             {
+                stream.Position -= KmdBase.PACKET_SIZE;
                 return kmdBase;
             }
 

@@ -88,15 +88,14 @@ namespace Quasalia.Komado.KomadoCore
         /// <returns></returns>
         public static Rectangle CalcJoinDisplays(IList<Display> displays, IList<Display> exceptDisplays)
         {
-            // Rectangle.Union with the empty start still includes the origin, so the result always
-            // reaches (0,0): two displays at (1920,0,1280,1024) and (3200,0,800,600) give
-            // (0,0,4000,1024), not one starting at 1920.
+            // The first display starts the union, so the result covers only the displays: two at
+            // (1920,0,1280,1024) and (3200,0,800,600) give (1920,0,2080,1024).
             Rectangle result = Rectangle.Empty;
             // Except compares with Display.Equals; every remaining display must have a non-null
             // CurrentResolution or this throws.
             foreach (var d in displays.Except(exceptDisplays))
             {
-                result = Rectangle.Union(result, d.CurrentResolution.Rect);
+                result = result.IsEmpty ? d.CurrentResolution.Rect : Rectangle.Union(result, d.CurrentResolution.Rect);
             }
             return result;
         }

@@ -101,6 +101,7 @@ namespace Quasalia.Komado.KomadoCore.Tests
             IKmdTcpPacket header = KmdTcpPacketMaker.FromStream(s);
             Assert.IsType<KmdBase>(header);
             Assert.Equal(KmdImage.PACKET_SIZE, header.HeaderSize);
+            Assert.Equal(0, s.Position);
 
             img.DataType = Encoding.ASCII.GetBytes("XXXX");
             s = new MemoryStream(Written(img.WriteStream));
