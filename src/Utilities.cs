@@ -128,12 +128,12 @@ namespace Quasalia.Komado.KomadoCore
         {
             // Any overlap with another display's current area makes the requested place unusable,
             // so it falls back to the default spot.
-            Display cd = displays.Where(
+            Display overlapping = displays.Where(
                 di => !ReferenceEquals(di, exceptDisplays) && 
                 di.CurrentResolution.Rect.IntersectsWith(rect)
                 ).FirstOrDefault();
 
-            if (cd != null)
+            if (overlapping != null)
             {
                 return LayoutDefaultRectangle(displays, exceptDisplays, rect.Size);
             }
@@ -149,7 +149,7 @@ namespace Quasalia.Komado.KomadoCore
                 new Rectangle(Point.Add(rect.Location, new Size(0, rect.Height)), new Size(rect.Width, 1))
             };
 
-            bool management = false;
+            bool adjacent = false;
 
             foreach (var di in displays)
             {
@@ -158,14 +158,14 @@ namespace Quasalia.Komado.KomadoCore
                 Rectangle hit = rects.Where(r => !ReferenceEquals(di, exceptDisplays) && di.CurrentResolution.Rect.IntersectsWith(r)).FirstOrDefault();
                 if (!hit.IsEmpty)
                 {
-                    management = true;
+                    adjacent = true;
                     break;
                 }
             }
 
             // Only an area that neither overlaps nor borders another display is moved to the
             // default spot; a touching one is kept as given.
-            if (!management)
+            if (!adjacent)
             {
                 return LayoutDefaultRectangle(displays, exceptDisplays, rect.Size);
             }
