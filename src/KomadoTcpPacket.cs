@@ -307,7 +307,7 @@ namespace Quasalia.Komado.KomadoCore
                 {
                     throw new InvalidOperationException("codec is not defined.");
                 }
-                return (CodecKind)(int)codec;
+                return (CodecKind)codec;
             }
             set
             {
@@ -498,7 +498,7 @@ namespace Quasalia.Komado.KomadoCore
                     throw new InvalidOperationException("Error code is not defined.");
                 }
 
-                return (KmdErrorCode)(int)error1;
+                return (KmdErrorCode)error1;
             }
             set
             {
